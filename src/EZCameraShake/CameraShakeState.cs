@@ -1,0 +1,15 @@
+/*
+ * Names the four phases a camera shake can be in.
+ */
+using UnityEngine;
+
+namespace EZCameraShake
+{
+	public enum CameraShakeState
+	{
+		FadingIn = 0,
+		FadingOut = 1,
+		Sustained = 2,
+		Inactive = 3,
+	}
+}
