@@ -32,8 +32,8 @@ public class Enemy : MonoBehaviour
         ChooseColor();
         line.startColor = new Color(sr.color.r, sr.color.g, sr.color.b, 0.15f);
         line.endColor = new Color(sr.color.r, sr.color.g, sr.color.b, 0.15f);
-        // Every enemy starts at the stage's minimum speed.
-        speed = MS.speedOnStageMin;
+        // The speed is drawn from the stage's range.
+        speed = Random.Range(MS.speedOnStageMin, MS.speedOnStageMax);
         hpText.text = MS.GC.ToMyNumber(hp);
     }
     void Update()

@@ -110,9 +110,13 @@ public class GameController : MonoBehaviour
         Load();
 
         Application.targetFrameRate = 60;
-        // Subscribes every time the scene loads and never unsubscribes, so each reload adds
-        // another handler to the static event.
+        // Subscribes every time the scene loads; OnDestroy takes the handler off again.
         PurchaseManager.OnPurchaseConsumable += PurchaseManager_OnPurchaseConsumable;
+    }
+
+    private void OnDestroy()
+    {
+        PurchaseManager.OnPurchaseConsumable -= PurchaseManager_OnPurchaseConsumable;
     }
 
     /// <summary>
@@ -416,13 +420,14 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaving from pause banks every coin of the run, since no death has banked any yet.
+    /// Leaving from pause banks the run's coins that no death has banked yet: after a revive,
+    /// only those picked up since the first death.
     /// </summary>
     public void restartInPause()
     {
         PlayerPrefs.SetString("PlayerDamage", PS.damage.ToString());
 
-        PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + coinCount);
+        PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + coinCount - diff);
         AppodealScript.showInterstitial();
         SceneManager.LoadScene(0);
     }

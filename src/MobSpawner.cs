@@ -140,8 +140,8 @@ public class MobSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Recalculates the same values as StartValues for the next stage and saves it. enemyAmount is
-    /// not redrawn here, so every later stage keeps the count drawn in Start.
+    /// Recalculates the same values as StartValues for the next stage, draws its enemy count and
+    /// saves it.
     /// </summary>
     void Increase()
     {
@@ -195,6 +195,7 @@ public class MobSpawner : MonoBehaviour
 
         PlayerPrefs.SetInt("StageNum",stageNum);
 
+        enemyAmount = Random.Range(amountEnemyMin, amountEnemyMax);
         slider.value = 0;
         slider.maxValue = enemyAmount;
     }

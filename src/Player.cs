@@ -94,10 +94,9 @@ public class Player : MonoBehaviour
 
             if (Input.GetMouseButton(0))
             {
-                // The range is taken before endMousePos is refreshed, so each frame it uses the
-                // previous frame's pointer position.
-                calculatedRange = startMousePos - endMousePos;
+                // The pointer is refreshed first, so the range follows this frame's position.
                 endMousePos = Input.mousePosition;
+                calculatedRange = startMousePos - endMousePos;
 
                 // The preview appears only once either axis differs by more than 0.2 pixels, so a
                 // tap without movement shows nothing.
