@@ -40,7 +40,7 @@ public class EnemyTests
 
         float distance = enemy.transform.position.magnitude;
         Play.Wait(1);
-        Assert.Equal(distance - enemy.speed, enemy.transform.position.magnitude, 2);
+        Assert.InRange(distance - enemy.transform.position.magnitude, enemy.speed - 0.01f, enemy.speed + 0.01f);
 
         enemy.transform.position = new Vector3(0, 1.2f);
         Play.Frame();
