@@ -39,8 +39,11 @@ public static class Host
         {
             case null:
                 return;
-            case "click" when words.Length >= 3:
-                Click(words[1], words[2], words.Length > 3 ? int.Parse(words[3]) : (int?)null);
+            case "click" when words.Length == 3:
+                Click(words[1], words[2], null);
+                return;
+            case "click" when words.Length == 4 && int.TryParse(words[3], out int argument):
+                Click(words[1], words[2], argument);
                 return;
             case "drag" when numbers.Length == 4:
                 pointer = new Vector3(numbers[0], numbers[1]);
@@ -82,7 +85,15 @@ public static class Host
             Console.WriteLine("Unknown button: " + component + " " + method);
             return;
         }
-        call.Invoke(target, argument.HasValue ? new object[] { argument.Value } : null);
+        try
+        {
+            call.Invoke(target, argument.HasValue ? new object[] { argument.Value } : null);
+        }
+        catch (TargetInvocationException e)
+        {
+            // As in Unity, a button's error is logged and the game goes on.
+            Console.Error.WriteLine(e.InnerException);
+        }
     }
 
     /// <summary>Prints what a player would see: texts, objects made in play, animations and sounds.</summary>

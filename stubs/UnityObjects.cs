@@ -30,7 +30,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original, null);
         public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Clone(original, parent);
@@ -180,8 +179,6 @@ namespace UnityEngine
             get => new Vector3(-Mathf.Sin(Angle), Mathf.Cos(Angle));
             set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg);
         }
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
