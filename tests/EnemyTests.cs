@@ -116,8 +116,7 @@ public class EnemyTests
     public void TheBaseWatchesTheNearestEnemy()
     {
         Play.Open();
-        Play.Spawner.delayMin = Play.Spawner.delayMax = 1000;
-        Play.Click("GameController StartGame");
+        Play.StartQuietRun();
         Base theBase = Play.Spawner._base;
 
         Enemy enemy = Play.Spawn(1, new Vector3(0, 9));

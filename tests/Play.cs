@@ -65,6 +65,13 @@ static class Play
         Frame();
     }
 
+    /// <summary>Starts a run in which the game spawns no enemy of its own.</summary>
+    public static void StartQuietRun()
+    {
+        Spawner.delayMin = Spawner.delayMax = 1000;
+        Click("GameController StartGame");
+    }
+
     public static void Kill(Enemy enemy)
     {
         enemy.hp = 1;

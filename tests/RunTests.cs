@@ -110,8 +110,7 @@ public class RunTests
     {
         Play.Open();
         // No enemy of the game's own may reach the base in the seconds this takes.
-        Play.Spawner.delayMin = Play.Spawner.delayMax = 1000;
-        Play.Click("GameController StartGame");
+        Play.StartQuietRun();
         GameObject standard = Play.Player.StandartEffect;
         int[] scores = { 3, 9, 18, 30, 45, 60 };
 
