@@ -212,17 +212,23 @@ public class RunTests
         Assert.True(near.transform.position.y > 2);
     }
 
-    [Fact]
-    public void ASecondDeathBanksOnlyNewCoinsAndThereIsOneRevive()
+    /// <summary>A run that dies holding 1 coin, revives, and picks up 2 more.</summary>
+    static void DieWithOneCoinThenReviveAndEarnTwo()
     {
         Play.Open();
         Play.Click("GameController StartGame");
         Play.GC.PlusCoin(1);
         Play.Spawn(1, new Vector3(0, 1.2f));
-        Assert.Equal(1, PlayerPrefs.GetInt("Coins"));
-
         Play.Click("GameController Resurrect");
         Play.GC.PlusCoin(2);
+    }
+
+    [Fact]
+    public void ASecondDeathBanksOnlyNewCoinsAndThereIsOneRevive()
+    {
+        DieWithOneCoinThenReviveAndEarnTwo();
+        Assert.Equal(1, PlayerPrefs.GetInt("Coins"));
+
         Play.Spawn(1, new Vector3(0, -1.2f));
         Assert.Equal(3, PlayerPrefs.GetInt("Coins"));
 
@@ -234,12 +240,7 @@ public class RunTests
     [Fact]
     public void RestartInPauseAfterAReviveBanksOnlyNewCoins()
     {
-        Play.Open();
-        Play.Click("GameController StartGame");
-        Play.GC.PlusCoin(1);
-        Play.Spawn(1, new Vector3(0, 1.2f));
-        Play.Click("GameController Resurrect");
-        Play.GC.PlusCoin(2);
+        DieWithOneCoinThenReviveAndEarnTwo();
 
         Play.Click("GameController Pause");
         Play.Click("GameController restartInPause");
