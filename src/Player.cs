@@ -109,6 +109,9 @@ public class Player : MonoBehaviour
 
             if (Input.GetMouseButtonUp(0)) // throw is when you release 
             {
+                // The release point ends the pull, so a move in the release frame counts too.
+                endMousePos = Input.mousePosition;
+                calculatedRange = startMousePos - endMousePos;
                 // Force is the pixel range times throwForce: a 200-pixel leftward drag with
                 // throwForce 2 pushes with 400 units to the right.
                 playerRB.AddForce(calculatedRange * throwForce);
@@ -300,14 +303,15 @@ public class Player : MonoBehaviour
                 allTime += 0.1f;
             }
 
-            // Ending restores the standard effect and clears bonusScore, so the loop exits and the
-            // next kill starts a new coroutine.
+            // Ending restores the standard effect, clears bonusScore and stops at once, so the next
+            // kill starts a new coroutine that this one can't end.
             if (allTime >= endTime)
             {
                 bonusScore = false;
                 Destroy(_fire);
                 Destroy(_smoke);
                 StandartEffect.SetActive(true);
+                yield break;
             }
 
             yield return new WaitForSeconds(0.1f);

@@ -134,7 +134,7 @@ public class Shop : MonoBehaviour
         // search loop below reaches a locked skin.
         if (PlayerPrefs.GetInt("PurchasedItems") < skinsNum && PlayerPrefs.GetInt("Coins") >= skinCost)
         {
-            int randomItem = UnityEngine.Random.Range(0, skinsNum - 1);
+            int randomItem = UnityEngine.Random.Range(0, skinsNum);
             PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - skinCost);
             coinText.text = PlayerPrefs.GetInt("Coins").ToString();
             GC.ReloadCoins();
@@ -200,7 +200,7 @@ public class Shop : MonoBehaviour
             // Closes a fraction of the gap to toYlerpCoord on y each frame, scaled by ten times
             // the frame time; scrolling stops once within 5 units.
             grid2.anchoredPosition = Vector3.Lerp(grid2.anchoredPosition,
-                new Vector3(-grid2.anchoredPosition.x, toYlerpCoord, 0), Time.deltaTime * 10);
+                new Vector3(grid2.anchoredPosition.x, toYlerpCoord, 0), Time.deltaTime * 10);
             if (Mathf.Abs(grid2.anchoredPosition.y-toYlerpCoord) < 5)
             {
                 lerp = false;
