@@ -13,7 +13,8 @@ using UnityEngine.UI;
 public static class Host
 {
     const float FrameTime = 1 / 60f;
-    static Vector3 pointer;
+    /// <summary>Where the pointer is; commands move it, and each frame reads it.</summary>
+    public static Vector3 pointer;
 
     /// <summary>Opens the game: registers the scene builder and loads scene 0.</summary>
     public static void Start()

@@ -34,8 +34,8 @@ static class Play
     /// <summary>One frame with the pointer at a screen point.</summary>
     public static void Pointer(float x, float y, bool pressed)
     {
-        Input.Set(new Vector3(x, y), pressed);
-        Engine.Frame(1 / 60f);
+        Host.pointer = new Vector3(x, y);
+        Host.Frame(pressed);
     }
 
     public static GameObject Named(string name) => Engine.Active().FirstOrDefault(go => go.name == name);

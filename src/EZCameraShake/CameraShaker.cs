@@ -56,7 +56,6 @@ namespace EZCameraShake
 					shake.fade -= Time.deltaTime / shake.fadeOutTime;
 					if (shake.fade <= 0)
 					{
-						shake.state = CameraShakeState.Inactive;
 						shakes.RemoveAt(i);
 						continue;
 					}
