@@ -28,7 +28,7 @@ public class Enemy : MonoBehaviour
         enemyTransform = gameObject.GetComponent<Transform>();
         // Random.Range on floats can return either bound. Casting to long drops the fraction, so a
         // range of 10 to 60 that yields 37.8 gives hp 37.
-        hp = (long)Random.Range((float)MS.hpOnStageMin, (float)MS.hpOnStageMax);
+        hp = (long)Random.Range(MS.hpOnStageMin, MS.hpOnStageMax);
         ChooseColor();
         line.startColor = new Color(sr.color.r, sr.color.g, sr.color.b, 0.15f);
         line.endColor = new Color(sr.color.r, sr.color.g, sr.color.b, 0.15f);
@@ -279,7 +279,7 @@ public class Enemy : MonoBehaviour
         {
             // Above 200000 each call picks a new random opaque colour. The int overload of
             // Random.Range excludes its maximum, so each channel runs from 0 to 254.
-            sr.color = new Color32((byte)Random.Range(0, 255), (byte)Random.Range(0, 255), (byte)Random.Range(0, 255), (byte)255);
+            sr.color = new Color32((byte)Random.Range(0, 255), (byte)Random.Range(0, 255), (byte)Random.Range(0, 255), 255);
             ChooseColorLine();
         }
     }
@@ -287,8 +287,7 @@ public class Enemy : MonoBehaviour
     {
         // Parses base-16 text. Convert.ToInt32 throws a FormatException on characters that are not
         // hex digits.
-        int dec = System.Convert.ToInt32(hex, 16);
-        return dec;
+        return System.Convert.ToInt32(hex, 16);
     }
     float HexToFloatNormalized(string hex)
     {

@@ -178,7 +178,6 @@ public class GameController : MonoBehaviour
             ' ', 'K', 'M','B','T',         // Thousand, Million, Billion, Trillion,
             'q', 'Q', 's','S','o','N',     // Quadrillion, Quintillion, Sextillion, Septillion, Octillion, Nonillion,
         };
-        string v = value.ToString();
         int magnitude = 0;
         // Each step divides by 1000; 2,500,000 leaves value 2.5 with magnitude 2, which gives 'M'.
         while (value >= 1000)

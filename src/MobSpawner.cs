@@ -97,7 +97,7 @@ public class MobSpawner : MonoBehaviour
         //HP
         hpOnStageMin = 1 + (stageNum - 1) * 28 * 3 * (1 + (int)(stageNum / 5 * 0.5f));
         hpOnStageMax = 3 + (stageNum - 1) * 31 * 3 * (1 + (int)(stageNum / 5 * 0.5f));
-        if ((int)(stageNum / 5) != 0)
+        if (stageNum / 5 != 0)
         {
             hpOnStageMin += stageNum * 3;
             hpOnStageMax += stageNum * 3;
@@ -150,7 +150,7 @@ public class MobSpawner : MonoBehaviour
         //HP
         hpOnStageMin = 1 + (stageNum-1) * 28  * 3* (1 + (int)(stageNum / 5 * 0.5f));
         hpOnStageMax = 3 + (stageNum-1) * 31  * 3 * (1 + (int)(stageNum / 5 * 0.5f));
-        if ((int)(stageNum / 5) != 0)
+        if (stageNum / 5 != 0)
         {
             hpOnStageMin += stageNum * 3;
             hpOnStageMax += stageNum * 3;
