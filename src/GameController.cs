@@ -78,7 +78,7 @@ public class GameController : MonoBehaviour
     public GameObject ressurectionGO;
     public GameObject particleDieBase;
 
-    bool ressurectbool;
+    bool resurrected;
 
     public GameObject hearhbroke;
 
@@ -244,7 +244,7 @@ public class GameController : MonoBehaviour
 
         Destroy(Instantiate(hearhbroke), 2);
 
-        if (ressurectbool)
+        if (resurrected)
         {
             ressurectionGO.SetActive(false);
         }
@@ -309,9 +309,9 @@ public class GameController : MonoBehaviour
     public void startLevelColor()
     {
         // Random.Range with int bounds excludes 9, so indices 0..8 match the nine palette cases in
-        // randomColor.
-        thisLevelSR.color = randomColor(UnityEngine.Random.Range(0, 9));
-        nextLevelSR.color = randomColor(UnityEngine.Random.Range(0, 9));
+        // paletteColor.
+        thisLevelSR.color = paletteColor(UnityEngine.Random.Range(0, 9));
+        nextLevelSR.color = paletteColor(UnityEngine.Random.Range(0, 9));
         sliderSR.color = thisLevelSR.color;
         fillareaSR.color = thisLevelSR.color;
         // The upcoming level's colour darkened by 40 per channel; alpha is left as it is.
@@ -322,7 +322,7 @@ public class GameController : MonoBehaviour
     public void nextLevelColor()
     {
         thisLevelSR.color = nextLevelSR.color;
-        nextLevelSR.color = randomColor(UnityEngine.Random.Range(0, 9));
+        nextLevelSR.color = paletteColor(UnityEngine.Random.Range(0, 9));
         sliderSR.color = thisLevelSR.color;
         fillareaSR.color = thisLevelSR.color;
         backgroundareaSR.color = nextLevelSR.color - new Color32(40, 40, 40, 0);
@@ -352,7 +352,7 @@ public class GameController : MonoBehaviour
         else
         {
             commentText.text = comments[Random.Range(0, comments.Length)] + " +" + ToMyNumber(newScore);
-            commentText.color = randomColor(UnityEngine.Random.Range(0, 9));
+            commentText.color = paletteColor(UnityEngine.Random.Range(0, 9));
         }
        
 
@@ -366,7 +366,7 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// Nine fixed opaque palette colours; any other index gives black.
     /// </summary>
-    Color32 randomColor(int i)
+    Color32 paletteColor(int i)
     {
         switch (i)
         {
@@ -437,16 +437,16 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void Resurrect()
     {
-        if (!ressurectbool)
+        if (!resurrected)
         {
-            GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-            for(int i = 0;i< enemys.Length; i++)
+            for(int i = 0;i< enemies.Length; i++)
             {
-                ExplosionForce2D EF = enemys[i].GetComponent<ExplosionForce2D>();
+                ExplosionForce2D EF = enemies[i].GetComponent<ExplosionForce2D>();
                 // Power is multiplied by 100 so the blast clears the screen around the revived
                 // player.
-                EF.AddExplosionForce(enemys[i].GetComponent<Rigidbody2D>(), EF.Power * 100,new Vector3 (0, 0, 0), EF.Radius);
+                EF.AddExplosionForce(enemies[i].GetComponent<Rigidbody2D>(), EF.Power * 100,new Vector3 (0, 0, 0), EF.Radius);
 
                 Debug.Log(i);
             }
@@ -461,7 +461,7 @@ public class GameController : MonoBehaviour
             PS.playerRB.velocity = Vector3.zero;
             PS.GetComponent<TrailRenderer>().enabled = true;
 
-            ressurectbool = true;
+            resurrected = true;
         }
     }
 

@@ -36,7 +36,7 @@ public class MiniGame : MonoBehaviour
                 // place the splash outside its view.
                 splash.transform.position -= new Vector3(0, 0, splash.transform.position.z);
 
-                splash.GetComponent<SpriteRenderer>().color = randomColor(Random.Range(0, 9));
+                splash.GetComponent<SpriteRenderer>().color = paletteColor(Random.Range(0, 9));
                 splash.GetComponent<SpriteRenderer>().sprite = spriteSplashDB[Random.Range(0, spriteSplashDB.Length)];
                 Destroy(splash, 5);
             }
@@ -66,7 +66,7 @@ public class MiniGame : MonoBehaviour
     /// <summary>
     /// The same palette as GameController with alpha 160, so splashes are semi-transparent.
     /// </summary>
-    Color32 randomColor(int i)
+    Color32 paletteColor(int i)
     {
         switch (i)
         {
