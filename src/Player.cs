@@ -159,9 +159,9 @@ public class Player : MonoBehaviour
             // A pickup adds 1 to damage and 1 to score, and is destroyed so it cannot be collected
             // twice.
             damage += 1;
-            var position = Instantiate(plusOne);
-            position.transform.position = other.gameObject.transform.position;
-            Destroy(position, 1);
+            var marker = Instantiate(plusOne);
+            marker.transform.position = other.gameObject.transform.position;
+            Destroy(marker, 1);
             GC.PlusScore(1);
             Destroy(other.gameObject);
             damageText.text = damage.ToString();
@@ -188,14 +188,14 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Subtracts damage1 from the enemy's hp. At 0 or below the enemy is destroyed, counted and
+    /// Subtracts hitDamage from the enemy's hp. At 0 or below the enemy is destroyed, counted and
     /// scored through the chain; otherwise its label and colour update and 1 point is added.
     /// Example: damage 1 against hp 3 leaves 2 and adds 1 score, and a later kill lifts damage from
     /// 1 to 6.
     /// </summary>
-    private void DealDamage(double damage1, Enemy enemy)
+    private void DealDamage(double hitDamage, Enemy enemy)
     {
-        enemy.hp -= damage1; // decreases objects hp
+        enemy.hp -= hitDamage; // decreases objects hp
         if (GC.sound)
         {
             DamageSound.Play();
@@ -342,9 +342,9 @@ public class Player : MonoBehaviour
         Destroy(effectSplash, 5);
         EZCameraShake.CameraShaker.Instance.ShakeOnce(2f, 4f, .1f, 1f);
 
-        var position = Instantiate(plusOne);
-        position.transform.position = playerTransform.position;
-        Destroy(position, 1);
+        var marker = Instantiate(plusOne);
+        marker.transform.position = playerTransform.position;
+        Destroy(marker, 1);
     }
 
     void PreviewOn()
