@@ -158,25 +158,26 @@ public class Shop : MonoBehaviour
 
     private void toYLerp()
     {
-        // The grid has three columns, so b is the item's row; item 10 is row 3. Rows below the
-        // visible count scroll to the top, and the row equal to it scrolls by the leftover
-        // fraction (210 × 0.67 ≈ 140). Rows near the end are offset by that fraction as well.
-        int b = nChild / 3;
-        if (b > visibleItemsInGrid && b < skinsNum / 3 - visibleItemsInGrid)
+        // The grid has three columns, so nChild / 3 is the item's row; item 10 is row 3. Rows
+        // below the visible count scroll to the top, and the row equal to it scrolls by the
+        // leftover fraction (210 × 0.67 ≈ 140). Rows near the end are offset by that fraction as
+        // well.
+        int row = nChild / 3;
+        if (row > visibleItemsInGrid && row < skinsNum / 3 - visibleItemsInGrid)
         {
-            toYlerpCoord = b * 210;
+            toYlerpCoord = row * 210;
         }
-        else if (b < visibleItemsInGrid)
+        else if (row < visibleItemsInGrid)
         {
             toYlerpCoord = 0;
         }
-        else if (b == visibleItemsInGrid)
+        else if (row == visibleItemsInGrid)
         {
             toYlerpCoord = 210*endItemsGrid;
         }
-        else if (b >= skinsNum / 3 - visibleItemsInGrid)
+        else if (row >= skinsNum / 3 - visibleItemsInGrid)
         {
-            toYlerpCoord = (b - visibleItemsInGrid) * 210 + 210*endItemsGrid;
+            toYlerpCoord = (row - visibleItemsInGrid) * 210 + 210*endItemsGrid;
         }
     }
 
