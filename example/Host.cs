@@ -100,7 +100,7 @@ public static class Host
     /// <summary>Prints what a player would see: texts, objects made in play, animations and sounds.</summary>
     static void Show()
     {
-        var active = Engine.Active().ToList();
+        var active = Engine.Active();
         foreach (GameObject go in active.Where(go => go.GetComponent<Text>() != null))
         {
             Console.WriteLine("text " + go.name + ": " + go.GetComponent<Text>().text);

@@ -236,7 +236,7 @@ namespace UnityEngine
         public static readonly List<Action> Scenes = new List<Action>();
 
         /// <summary>Every active object of the scene, prefabs left out.</summary>
-        public static IEnumerable<GameObject> Active() => objects.Where(go => go.InScene && go.activeInHierarchy).ToList();
+        public static List<GameObject> Active() => objects.Where(go => go.InScene && go.activeInHierarchy).ToList();
 
         static IEnumerable<MonoBehaviour> Behaviours() =>
             Active().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
@@ -426,7 +426,7 @@ namespace UnityEngine
         static void Physics(float dt)
         {
             if (dt <= 0) return;
-            List<GameObject> active = Active().ToList();
+            List<GameObject> active = Active();
             foreach (Rigidbody2D body in active.Select(go => go.GetComponent<Rigidbody2D>()).Where(b => b != null))
             {
                 body.transform.position += (Vector3)(body.velocity * dt);
